@@ -60,10 +60,10 @@ namespace POTA_ADI_File_Cleaner
 
                             qsoRecord.AppendLine(adiRow);
                             adiRow = string.Empty;
-                            // Each record is flattened to one line: line feeds are dropped and
-                            // carriage returns become spaces, so the parts written on separate
-                            // lines end up space separated for the later Split(' ').
-                            CleanedFile.WriteLine(qsoRecord.ToString().Replace("\n", "").Replace("\r", " "));
+                            // Each record is flattened to one line: carriage returns are dropped and
+                            // line feeds become spaces, so the parts written on separate lines end
+                            // up space separated for the later Split(' ') on Windows and Mono alike.
+                            CleanedFile.WriteLine(qsoRecord.ToString().Replace("\r", "").Replace("\n", " "));
                             qsoRecord.Clear();
                         }
                     }

@@ -71,15 +71,16 @@ namespace POTA_ADI_File_Cleaner
             StringBuilder builder = new StringBuilder();
 
             string invalid = new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars());
+            string stationCallSign = Global.StationCallSign;
 
             for (int i = 0; i < invalid.Length; i++)
             {
                 char c = invalid[i];
-                // Rewrites Global.StationCallSign itself, so invalid characters such as '/' stay
-                // replaced with '-' for every later reader; a null call sign throws here.
-                Global.StationCallSign = Global.StationCallSign.Replace(c.ToString(), "-");
+                // Invalid characters such as '/' are replaced with '-' in a copy used for the
+                // name only; a null call sign throws here.
+                stationCallSign = stationCallSign.Replace(c.ToString(), "-");
             }
-            builder.Append(Global.StationCallSign + "@" + Global.ParkReference + "_" + Global.FirstQsoDate);
+            builder.Append(stationCallSign + "@" + Global.ParkReference + "_" + Global.FirstQsoDate);
 
             if(!string.IsNullOrEmpty(Global.US_State))
             {

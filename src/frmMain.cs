@@ -144,6 +144,7 @@ namespace POTA_ADI_File_Cleaner
 			this.lblstationCallSign.Size = new System.Drawing.Size(87, 13);
 			this.lblstationCallSign.TabIndex = 2;
 			this.lblstationCallSign.Text = "Station Call Sign:";
+			this.lblstationCallSign.MouseHover += new System.EventHandler(this.StationCallSignTooltip);
 			// 
 			// tbxStationCallSign
 			// 
@@ -429,7 +430,7 @@ namespace POTA_ADI_File_Cleaner
 
 		/// <summary>
 		/// The order is input file, park reference, station call sign, operator call sign, then
-		/// state. Each failed check except the park reference returns before any file is written.
+		/// state. Each failed check returns before any file is written.
 		/// </summary>
 		private void GetNewAdiFiles(object sender, EventArgs e)
 		{
@@ -448,7 +449,8 @@ namespace POTA_ADI_File_Cleaner
 				return;
 			}
 
-			ValidateParkReference();
+			if (!ValidateParkReference())
+				return;
 
 			if (!string.IsNullOrEmpty(tbxStationCallSign.Text))
 			{
@@ -546,7 +548,7 @@ namespace POTA_ADI_File_Cleaner
 
 		/// <summary>
 		/// Club mode enables the operator call sign fields. Leaving club mode disables them and
-		/// drops any forced operator overwrite.
+		/// drops the operator call sign and any forced operator overwrite.
 		/// </summary>
 		private void ClubActivation(object sender, EventArgs e)
 		{
@@ -564,6 +566,7 @@ namespace POTA_ADI_File_Cleaner
 				// global, so the flag is reset explicitly as well.
 				cbxOverwriteOperatorCallSign.CheckState = CheckState.Unchecked;
 				Global.OverWriteOperatorCallSign = false;
+				Global.OperatorCallSign = String.Empty;
 				cbxOverwriteOperatorCallSign.Enabled = false;
 			}
 		}
@@ -602,11 +605,10 @@ namespace POTA_ADI_File_Cleaner
 					// If the chosen folder no longer exists, the Desktop is used instead.
 					Global.SaveDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 				}
-			}
 
-			// The box is refreshed even when the dialog is cancelled, showing the current
-			// Global.SaveDirectory.
-			tbxSaveDirectoryPath.Text = Global.SaveDirectory;
+				// The box is refreshed only when a folder was chosen.
+				tbxSaveDirectoryPath.Text = Global.SaveDirectory;
+			}
 		}
 
 		private void ParkReferenceOverwrite(object sender, EventArgs e)
@@ -647,15 +649,15 @@ namespace POTA_ADI_File_Cleaner
 
 		/// <summary>
 		/// On success this stores the reference upper-cased and trimmed in Global.ParkReference.
-		/// Failures only show a message and move focus.
+		/// Failures show a message, move focus and return false.
 		/// </summary>
-		private void ValidateParkReference()
+		private bool ValidateParkReference()
 		{
 			if (String.IsNullOrEmpty(tbxPotaReference.Text))
 			{
 				MessageBox.Show("Park reference must contain alpha/numeric characters separated by a dash character, and followed by the specific park number.", "PARK REFERENCE ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				tbxPotaReference.Focus();
-				return;
+				return false;
 			}
 
 			if (!String.IsNullOrEmpty(tbxPotaReference.Text))
@@ -670,22 +672,19 @@ namespace POTA_ADI_File_Cleaner
 					countryPrefix = tbxPotaReference.Text.Remove(tbxPotaReference.Text.IndexOf("-"));
 					potaNumber = tbxPotaReference.Text.Substring(tbxPotaReference.Text.IndexOf("-") + 1);
 					// The number part must be all digits, 3 to 5 long. "K-123" and "K-12345" pass,
-					// while "K-12" and "K-12a4" do not. A reference without any dash falls through
-					// with no message.
+					// while "K-12" and "K-12a4" do not. A reference without any dash gets the
+					// message below.
 					if ((countryPrefix.All(char.IsLetterOrDigit) == true && potaNumber.All(char.IsNumber) == true) && (potaNumber.Length >= 3 && potaNumber.Length <= 5) )
 					{
 						Global.ParkReference = tbxPotaReference.Text.ToUpper().Trim();
-						return;
-					}
-					else
-					{
-						MessageBox.Show("Park reference must contain alpha/numeric characters separated by a dash character, and followed by the specific park number.", "PARK REFERENCE ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
-						tbxPotaReference.Focus();
-						return;
+						return true;
 					}
 				}
 			}
 
+			MessageBox.Show("Park reference must contain alpha/numeric characters separated by a dash character, and followed by the specific park number.", "PARK REFERENCE ERROR", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			tbxPotaReference.Focus();
+			return false;
 		}
 
 		/// <summary>
@@ -806,9 +805,9 @@ namespace POTA_ADI_File_Cleaner
 				lblState.Visible = false;
 				lblState.Enabled = false;
 				ddlState.Visible = false;
-				// Clearing the stored state means a reference that no longer starts with "K" or
-				// "VE" carries no stale state into the output. The dropdown stays enabled here,
-				// though it is hidden.
+				// Disabling the list and clearing the stored state means a reference that no
+				// longer starts with "K" or "VE" carries no stale state into the output.
+				ddlState.Enabled = false;
 				Global.US_State = String.Empty;
 			}
 
