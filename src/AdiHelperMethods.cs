@@ -142,13 +142,13 @@ namespace POTA_ADI_File_Cleaner
                 adiPotaFields.Append(Resources.My_Sig_InfoField + Global.ParkReference.Length + Resources.CloseAngleBracket + Global.ParkReference + " ");
             }
 
-            // Unlike the other fields, state is appended whenever a value is set and the record
-            // does not qualify for replacement, so a matching MY_STATE can end up twice.
-            if (qsoRecord.Contains(Resources.My_StateField) && !GetFieldSubstring(qsoRecord, Resources.My_StateField).Equals(Global.US_State))
+            // The state is written only when one is set: it replaces the record's MY_STATE or is
+            // added where the record has none, and with no state set the record's own is kept.
+            if (qsoRecord.Contains(Resources.My_StateField) && !string.IsNullOrEmpty(Global.US_State))
             {
                 adiPotaFields.Replace(GetFieldSubstring(qsoRecord, Resources.My_StateField), Resources.My_StateField + Global.US_State.Length + Resources.CloseAngleBracket + Global.US_State);
             }
-            else if (!string.IsNullOrEmpty(Global.US_State))
+            else if (!qsoRecord.Contains(Resources.My_StateField) && !string.IsNullOrEmpty(Global.US_State))
             {
                 adiPotaFields.Append(Resources.My_StateField + Global.US_State.Length + Resources.CloseAngleBracket + Global.US_State + " ");
             }
@@ -160,10 +160,10 @@ namespace POTA_ADI_File_Cleaner
         private static string GetFieldSubstring(string qsoRecord, string adifFieldName)
         {
             var adifFieldIndex = qsoRecord.IndexOf(adifFieldName);
-            // Only one digit of the length is read, so values of ten characters or more are cut
-            // short. The extra 2 covers the length digit and the closing bracket:
-            // "<OPERATOR:5>K1ABC" gives 5 + 10 + 2 = 17 characters.
-            var substringLength = Convert.ToUInt16(qsoRecord.Substring(adifFieldIndex + adifFieldName.Length, 1)) + adifFieldName.Length + 2;
+            // Every digit of the length up to the closing bracket is read, and the extra 1 covers
+            // that bracket: "<OPERATOR:5>K1ABC" gives 5 + 10 + 1 + 1 = 17 characters.
+            var lengthText = qsoRecord.Substring(adifFieldIndex + adifFieldName.Length, qsoRecord.IndexOf('>', adifFieldIndex) - adifFieldIndex - adifFieldName.Length);
+            var substringLength = Convert.ToUInt16(lengthText) + adifFieldName.Length + lengthText.Length + 1;
 
             return qsoRecord.Substring(adifFieldIndex, substringLength);
         }

@@ -14,7 +14,8 @@ namespace POTA_ADI_File_Cleaner
         {
             string adiRow = string.Empty;
             Global.TempFile = Path.GetTempFileName();
-            bool adiRecord = false;
+            // A file without the end-of-header tag has no header and starts with its first record.
+            bool adiRecord = !File.ReadAllText(adiFileName).ToUpper().Contains(Resources.EndOfHeader);
             var qsoRecord = new StringBuilder();
 
             using (StreamWriter CleanedFile = File.AppendText(Global.TempFile))
@@ -33,9 +34,7 @@ namespace POTA_ADI_File_Cleaner
                             if (!adiRecord)
                             {
                                 // Header lines are joined until the end-of-header tag appears;
-                                // they are never written, so the header is dropped. A file without
-                                // that tag makes ReadLine return null at the end and the loop
-                                // throws.
+                                // they are never written, so the header is dropped.
                                 while (!adiRow.EndsWith(Resources.EndOfHeader))
                                 {
                                     adiRow += fileStream.ReadLine().ToUpper().Trim();

@@ -24,6 +24,10 @@ namespace POTA_ADI_File_Cleaner
                 }
             }
             catch { }
+            finally
+            {
+                pinger.Dispose();
+            }
             return pingable;
         }
 

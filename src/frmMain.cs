@@ -426,6 +426,7 @@ namespace POTA_ADI_File_Cleaner
 				// untrimmed box text.
 				Global.InputAdiFilename = tbxAdiFilename.Text.Trim();
 			}
+			fbDialog.Dispose();
 		}
 
 		/// <summary>
@@ -609,6 +610,7 @@ namespace POTA_ADI_File_Cleaner
 				// The box is refreshed only when a folder was chosen.
 				tbxSaveDirectoryPath.Text = Global.SaveDirectory;
 			}
+			fbDialog.Dispose();
 		}
 
 		private void ParkReferenceOverwrite(object sender, EventArgs e)

@@ -26,9 +26,9 @@ namespace POTA_ADI_File_Cleaner.Tests
             Directory.Delete(folder, true);
         }
 
-        private string[] WritePotaFile(string log, string stationCallSign)
+        private string[] WritePotaFile(string log, string stationCallSign, string header = "Test log <ADIF_VER:5>3.1.4 <EOH>\n")
         {
-            File.WriteAllText(Path.Combine(folder, "log.adi"), "Test log <ADIF_VER:5>3.1.4 <EOH>\n" + log);
+            File.WriteAllText(Path.Combine(folder, "log.adi"), header + log);
             Global.FirstQsoDate = string.Empty;
             Global.PotaAdiFilename = string.Empty;
             Global.InputAdiFilename = Path.Combine(folder, "log.adi");
@@ -56,18 +56,22 @@ namespace POTA_ADI_File_Cleaner.Tests
         }
 
         [Fact]
-        public void PotaFile_ReadsRecordWithFieldsOnSeparateLines()
+        public void PotaFile_ReadsRecordWithFieldsOnSeparateLinesWithOrWithoutHeader()
         {
-            var lines = WritePotaFile("<call:5>K2ABC\n<qso_date:8>20240314\n<time_on:4>1500\n<band:3>40m\n<mode:2>CW\n<EOR>\n", "K1ABC");
+            const string log = "<call:5>K2ABC\n<qso_date:8>20240314\n<time_on:4>1500\n<band:3>40m\n<mode:2>CW\n<EOR>\n";
+            const string record = "<CALL:5>K2ABC <QSO_DATE:8>20240314 <TIME_ON:4>1500 <BAND:3>40M <MODE:2>CW " +
+                                  "<STATION_CALLSIGN:5>K1ABC <MY_SIG:4>POTA <MY_SIG_INFO:6>K-0001 <MY_STATE:2>MA <EOR>";
 
-            Assert.Contains("<CALL:5>K2ABC <QSO_DATE:8>20240314 <TIME_ON:4>1500 <BAND:3>40M <MODE:2>CW " +
-                            "<STATION_CALLSIGN:5>K1ABC <MY_SIG:4>POTA <MY_SIG_INFO:6>K-0001 <MY_STATE:2>MA <EOR>", lines);
+            Assert.Contains(record, WritePotaFile(log, "K1ABC"));
+            Assert.Contains(record, WritePotaFile(log, "K1ABC", string.Empty));
         }
 
         [Fact]
         public void FullFile_KeepsEveryFieldAndTheCallSignAsEntered()
         {
-            var lines = WritePotaFile("<call:4>W1AW <qso_date:8>20240315 <time_on:4>1415 <band:3>20m <mode:3>SSB <rst_sent:2>59 <EOR>\n", "K1ABC/P");
+            var lines = WritePotaFile("<call:4>W1AW <qso_date:8>20240315 <time_on:4>1415 <band:3>20m <mode:3>SSB <rst_sent:2>59 <my_state:2>CT <EOR>\n", "K1ABC/P");
+            // With no state set, as for a park outside the US and Canada, the log's own MY_STATE stays.
+            Global.US_State = string.Empty;
             AdiHelperMethods.GetFullAdiFile();
             var fullFile = File.ReadAllText(Path.Combine(folder, "Full-K1ABC-P@K-0001_20240315_US-MA.adi"));
 
@@ -75,13 +79,14 @@ namespace POTA_ADI_File_Cleaner.Tests
             Assert.Contains(lines, line => line.Contains("<STATION_CALLSIGN:7>K1ABC/P "));
             Assert.Contains("<RST_SENT:2>59", fullFile);
             Assert.Contains("<STATION_CALLSIGN:7>K1ABC/P ", fullFile);
+            Assert.Contains("<MY_STATE:2>CT ", fullFile);
         }
 
         [Fact]
         public void ForceOverwriteFlags_ReplaceExistingFieldsOnlyWhenSet()
         {
             const string log = "<call:4>W1AW <qso_date:8>20240315 <time_on:4>1415 <band:3>20m <mode:3>SSB " +
-                               "<station_callsign:5>W9OLD <operator:5>W9OPR <my_sig_info:6>K-9999 <EOR>\n";
+                               "<station_callsign:5>W9OLD <operator:5>W9OPR <my_sig_info:13>K-9999,K-9998 <EOR>\n";
             Global.OperatorCallSign = "N2XYZ";
 
             var kept = string.Join("\n", WritePotaFile(log, "K1ABC"));
@@ -90,7 +95,7 @@ namespace POTA_ADI_File_Cleaner.Tests
             Global.OverWritePotaReference = true;
             var replaced = string.Join("\n", WritePotaFile(log, "K1ABC"));
 
-            Assert.Contains("<STATION_CALLSIGN:5>W9OLD <OPERATOR:5>W9OPR <MY_SIG:4>POTA <MY_SIG_INFO:6>K-9999 ", kept);
+            Assert.Contains("<STATION_CALLSIGN:5>W9OLD <OPERATOR:5>W9OPR <MY_SIG:4>POTA <MY_SIG_INFO:13>K-9999,K-9998 ", kept);
             Assert.Contains("<STATION_CALLSIGN:5>K1ABC <OPERATOR:5>N2XYZ <MY_SIG:4>POTA <MY_SIG_INFO:6>K-0001 ", replaced);
         }
 
