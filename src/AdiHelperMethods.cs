@@ -148,7 +148,7 @@ namespace POTA_ADI_File_Cleaner
             {
                 adiPotaFields.Replace(GetFieldSubstring(qsoRecord, Resources.My_StateField), Resources.My_StateField + Global.US_State.Length + Resources.CloseAngleBracket + Global.US_State);
             }
-            else if (!qsoRecord.Contains(Resources.My_StateField) && !string.IsNullOrEmpty(Global.US_State))
+            else if (!string.IsNullOrEmpty(Global.US_State))
             {
                 adiPotaFields.Append(Resources.My_StateField + Global.US_State.Length + Resources.CloseAngleBracket + Global.US_State + " ");
             }
@@ -162,7 +162,7 @@ namespace POTA_ADI_File_Cleaner
             var adifFieldIndex = qsoRecord.IndexOf(adifFieldName);
             // Every digit of the length up to the closing bracket is read, and the extra 1 covers
             // that bracket: "<OPERATOR:5>K1ABC" gives 5 + 10 + 1 + 1 = 17 characters.
-            var lengthText = qsoRecord.Substring(adifFieldIndex + adifFieldName.Length, qsoRecord.IndexOf('>', adifFieldIndex) - adifFieldIndex - adifFieldName.Length);
+            var lengthText = qsoRecord.Substring(adifFieldIndex + adifFieldName.Length, qsoRecord.IndexOf(Resources.CloseAngleBracket, adifFieldIndex) - adifFieldIndex - adifFieldName.Length);
             var substringLength = Convert.ToUInt16(lengthText) + adifFieldName.Length + lengthText.Length + 1;
 
             return qsoRecord.Substring(adifFieldIndex, substringLength);
