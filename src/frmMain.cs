@@ -192,7 +192,7 @@ namespace POTA_ADI_File_Cleaner
 			this.btnClose.UseVisualStyleBackColor = true;
 			this.btnClose.Click += new System.EventHandler(this.CloseApplication);
 			// 
-			// StateSelectionMessage
+			// lblState
 			// 
 			this.lblState.AutoSize = true;
 			this.lblState.ForeColor = System.Drawing.Color.Gray;
@@ -219,7 +219,7 @@ namespace POTA_ADI_File_Cleaner
 			this.ddlState.TabIndex = 9;
 			this.ddlState.Visible = false;
 			// 
-			// OperatorCallSignLabel
+			// lblOperatorCallSign
 			// 
 			this.lblOperatorCallSign.AutoSize = true;
 			this.lblOperatorCallSign.Enabled = false;
@@ -229,7 +229,7 @@ namespace POTA_ADI_File_Cleaner
 			this.lblOperatorCallSign.TabIndex = 3;
 			this.lblOperatorCallSign.Text = "Operator Call Sign:";
 			// 
-			// OperatorCallSignTextBox
+			// tbxOperatorCallSign
 			// 
 			this.tbxOperatorCallSign.Enabled = false;
 			this.tbxOperatorCallSign.Location = new System.Drawing.Point(107, 73);
@@ -238,7 +238,7 @@ namespace POTA_ADI_File_Cleaner
 			this.tbxOperatorCallSign.TabIndex = 5;
 			this.tbxOperatorCallSign.MaxLength = 25;
 			// 
-			// ClubActivation
+			// cbxClubActivation
 			// 
 			this.cbxClubActivation.Location = new System.Drawing.Point(9, 48);
 			this.cbxClubActivation.Name = "cbxClubActivation";
@@ -248,7 +248,7 @@ namespace POTA_ADI_File_Cleaner
 			this.cbxClubActivation.UseVisualStyleBackColor = true;
 			this.cbxClubActivation.CheckedChanged += new System.EventHandler(this.ClubActivation);
 			// 
-			// FullFileCheckBox
+			// cbxFullFile
 			// 
 			this.cbxFullFile.AutoSize = true;
 			this.cbxFullFile.Location = new System.Drawing.Point(12, 291);
