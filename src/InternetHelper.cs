@@ -12,7 +12,6 @@ namespace POTA_ADI_File_Cleaner
         {
             const string PingHost = "http://www.google.com";
 
-            bool pingable = false;
             Ping pinger = new Ping();
 
             try
@@ -28,7 +27,7 @@ namespace POTA_ADI_File_Cleaner
             {
                 pinger.Dispose();
             }
-            return pingable;
+            return false;
         }
 
         public static void GetPotaReferenceList()

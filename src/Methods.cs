@@ -42,7 +42,6 @@ namespace POTA_ADI_File_Cleaner
         private static bool IsValidMinimumPotaQso(string record)
         {
             bool returnValue = false;
-            string tempValue = string.Empty;
 
             if (record.Contains(Properties.Resources.CallField) && record.Contains(Properties.Resources.BandField) && record.Contains(Properties.Resources.ModeField) 
                 && record.Contains(Properties.Resources.TimeOnField) && record.Contains(Properties.Resources.QsoDateField))
